@@ -1,0 +1,9 @@
+/*
+ * An empty class with no members, placed in the build-information namespace.
+ */
+namespace Ixrora.Practices.ConfigurationManagement.Light.BuildInfo
+{
+    public class BuildProperty
+    {
+    }
+}

@@ -1,0 +1,68 @@
+/*
+ * NAnt task projectFileParser that reads the XML project file named by the project attribute and
+ * fails the build when that file does not exist. It scans the file with a forward-only XmlReader
+ * and collects the Include attribute of Compile elements that directly follow an ItemType element.
+ */
+using System.IO;
+using System.Text;
+using System.Xml;
+
+using NAnt.Core;
+using NAnt.Core.Attributes;
+
+
+namespace Fenlalio.Practices.ConfigurationManagement.BuildTasks
+{
+    [TaskName("projectFileParser")]
+    public class ProjectFileParser : Task
+    {
+        private string projectFilePath;
+
+        [TaskAttribute("project", Required = true)]
+        public string ProjectFilePath
+        {
+            get { return projectFilePath; }
+            set { projectFilePath = value; }
+        }
+
+
+        private string fileListProperty;
+
+        [TaskAttribute("property", Required = true)]
+        public string FileListProperty
+        {
+            get { return fileListProperty; }
+            set { fileListProperty = value; }
+        }
+
+
+        protected override void ExecuteTask()
+        {
+            // A missing project file is reported as a BuildException naming the path, which fails
+            // the NAnt target.
+            if (File.Exists(this.ProjectFilePath))
+            {
+                StringBuilder filesList = new StringBuilder();
+
+                using (XmlReader reader = XmlReader.Create(this.ProjectFilePath))
+                {
+					while(reader.Read())
+					{
+						if(reader.NodeType == XmlNodeType.Element && reader.Name == "ItemType")
+						{
+							// Each Read advances one node, so the loop continues only while the
+							// very next node is a Compile element; any other node in between,
+							// including whitespace, ends it.
+							while(reader.Read() && reader.NodeType == XmlNodeType.Element && reader.Name == "Compile")
+							{
+								filesList.Append(reader.GetAttribute("Include"));
+							}
+						}
+					}
+                }
+            }
+            else
+                throw new BuildException(string.Format("The project \"{0}\" was not found!", this.ProjectFilePath));
+        }
+    }
+}

@@ -1,0 +1,24 @@
+/*
+ * Declares event handler delegates and a list contract that adds a version number.
+ */
+namespace Ixrora.Practices.Common.Light.Collections
+{
+	using System.Collections;
+	using System.Collections.Generic;
+
+    public delegate void CustomListEventHandler<T>(CustomListEventArgs<T> args);
+
+    public delegate void CustomListReplaceItemEventHandler<T>(CustomListReplaceItemEventArgs<T> args);
+
+    /// <summary>
+    /// Specialized implementation of List with some extra functionalities
+    /// </summary>
+    /// <typeparam name="T">Type of the element on the list</typeparam>
+    public interface ICustomList<T> : IList<T>, ICollection<T>, IEnumerable<T>, IEnumerable
+    {
+        /// <summary>
+        /// Callers can set Version freely; the interface does not tie it to changes in the list.
+        /// </summary>
+        int Version { get; set; }
+    }
+}
