@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using NAnt.Core;
-using NAnt.Core.Util;
 using NAnt.Core.Types;
 using NAnt.Core.Attributes;
 using NAnt.Contrib.Tasks;

@@ -1,8 +1,10 @@
 /*
- * Declares event handler delegates and a list contract that adds a version number.
+ * Declares event handler delegates, a list contract that adds a version number, and the plain
+ * list that fulfils it.
  */
 namespace Ixrora.Practices.Common.Light.Collections
 {
+	using System;
 	using System.Collections;
 	using System.Collections.Generic;
 
@@ -20,5 +22,21 @@ namespace Ixrora.Practices.Common.Light.Collections
         /// Callers can set Version freely; the interface does not tie it to changes in the list.
         /// </summary>
         int Version { get; set; }
+    }
+
+    /// <summary>
+    /// List of T with a version number that callers set freely
+    /// </summary>
+    /// <typeparam name="T">Type of the element on the list</typeparam>
+    [Serializable]
+    public class CustomList<T> : List<T>, ICustomList<T>
+    {
+        public CustomList() : base() { }
+
+        public CustomList(int capacity) : base(capacity) { }
+
+        public CustomList(IEnumerable<T> collection) : base(collection) { }
+
+        public int Version { get; set; }
     }
 }

@@ -30,7 +30,7 @@ namespace Ixrora.Practices.Common.Light.TreeModel
     /// e serem possuídos por outros nós em uma mesma hierarquia lógica seja qual for sua implementação final.
     /// </summary>
     [Serializable]
-    public class NodeBase<T> : INode<T> where T : INode
+    public class NodeBase<T> : INode<T>, IEnumerable<T> where T : INode
     {
         #region Members
 

@@ -2,7 +2,6 @@
  * A tree value node that holds a nullable bool and is set from text.
  */
 using System;
-using Ixrora.Practices.Common.Light.Security.Cryptography;
 
 namespace Ixrora.Practices.Common.Light.TreeModel.ValueNodes
 {

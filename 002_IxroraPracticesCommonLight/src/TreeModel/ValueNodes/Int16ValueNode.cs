@@ -2,7 +2,6 @@
  * A tree value node that holds a nullable short, plus a matching collection type.
  */
 using System;
-using Ixrora.Practices.Common.Light.Security.Cryptography;
 using System.Globalization;
 
 namespace Ixrora.Practices.Common.Light.TreeModel.ValueNodes

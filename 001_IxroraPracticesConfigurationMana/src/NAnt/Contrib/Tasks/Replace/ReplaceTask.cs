@@ -11,7 +11,6 @@ using System.Xml;
 using NAnt.Core;
 using NAnt.Core.Attributes;
 using NAnt.Core.Types;
-using NAnt.Core.Util;
 
 namespace NAnt.Contrib.Tasks.Replace
 {
