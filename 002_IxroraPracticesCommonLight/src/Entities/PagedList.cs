@@ -1,7 +1,7 @@
 /*
  * Holds one page of results together with its paging state: a zero-based current page, the page
- * size and an optional total count over all pages. The queryable constructor counts the whole
- * source first and then takes only the requested slice. The extension methods in Pagination wrap
+ * size and an optional total count over all pages. The queryable and list constructors count the
+ * whole source first and then take only the requested slice. The extension methods in Pagination wrap
  * these constructors and use a default page size of 10. The add and remove methods keep TotalCount
  * in step with local changes whenever it is known. A dictionary type keys such lists by comparable
  * values.
@@ -60,7 +60,7 @@ namespace Ixrora.Practices.Common.Light.Entities
             this.TotalCount = source.Count();;
             this.PageSize = pageSize;
             this.CurrentPage = currentPage;
-            base.AddRange(source);
+            base.AddRange(source.Skip(currentPage * pageSize).Take(pageSize));
         }
 
         #region IPagedList Members

@@ -206,7 +206,7 @@ namespace Ixrora.Practices.Common.Light.Helpers
         {
             String integerCharacter = "999";
             
-            // With "," as group separator the result is "999,993".
+            // With "," as group separator the result is "999,93", five digits as a short has.
             return String.Format("{1}{0}93", Current.NumberFormat.NumberGroupSeparator, integerCharacter);
         }
         
@@ -366,8 +366,9 @@ namespace Ixrora.Practices.Common.Light.Helpers
 		/// <summary>
 		/// Null or empty input returns an empty string. For "5551234567" the reversed text
 		/// "7654321555" is cut into "765", "432", "155" and "5", and joined and trimmed. Reversing
-		/// that gives "5 551 234 567". Digits beyond the ninth from the right all stay in the
-		/// leading group.
+		/// that gives "5 551 234 567". A shorter leading group keeps its digits, so "12345678"
+		/// gives "12 345 678", and digits beyond the ninth from the right all stay in the leading
+		/// group.
 		/// </summary>
 		public static String GetCurrentPhoneNumberFormat(String value)
 		{
@@ -376,9 +377,9 @@ namespace Ixrora.Practices.Common.Light.Helpers
 
             value = InvertString(value);
 
-            return InvertString(String.Format("{0} {1} {2} {3}", value.Length >= 3 ? value.Substring(0, 3) : String.Empty,
-                     value.Length >= 6 ? value.Substring(3, 3) : String.Empty, 
-                     value.Length >= 9 ? value.Substring(6, 3) : String.Empty, 
+            return InvertString(String.Format("{0} {1} {2} {3}", value.Substring(0, Math.Min(3, value.Length)),
+                     value.Length > 3 ? value.Substring(3, Math.Min(3, value.Length - 3)) : String.Empty, 
+                     value.Length > 6 ? value.Substring(6, Math.Min(3, value.Length - 6)) : String.Empty, 
                      value.Length > 9 ? value.Substring(9, value.Length - 9) : String.Empty).Trim());
         }
 

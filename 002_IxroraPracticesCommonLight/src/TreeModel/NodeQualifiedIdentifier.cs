@@ -169,9 +169,10 @@ namespace Ixrora.Practices.Common.Light.TreeModel
 			foreach (INodeIdentifier id in _ids)
 			{
 				// Hidden ids, such as those created for children of value nodes, are left out of
-				// this display form, which uses each id's ToString instead of its Name.
+				// this display form, which uses each id's ToString instead of its Name; no
+				// delimiter follows the last visible id.
 				if(!id.IsHidden)
-					sb.AppendDelimiter(id.ToString(), ".", _ids.IsLastItem(id));
+					sb.AppendDelimiter(id.ToString(), ".", id == _ids.Last(inId => !inId.IsHidden));
 			}
 
 			return (sb.ToString());

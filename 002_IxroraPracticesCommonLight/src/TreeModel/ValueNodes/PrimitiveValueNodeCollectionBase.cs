@@ -135,6 +135,8 @@ namespace Ixrora.Practices.Common.Light.TreeModel.ValueNodes
                     {
                         if (val[0] == "true")
                         {
+                            // A collection that never had a value gets its container here.
+                            if (Value == null) Value = new NodeBase<T>();
                             Value.AddChildNode(valueNode);
                         }
                     }
