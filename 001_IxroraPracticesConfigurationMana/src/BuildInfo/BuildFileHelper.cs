@@ -139,13 +139,14 @@ namespace Ixrora.Practices.ConfigurationManagement.Light.BuildInfo
         }
 
         /// <summary>
-        /// A missing file makes the StreamReader throw, so the constructor fails.
+        /// A missing file makes the StreamReader throw, so the constructor fails. An empty file,
+        /// as UpdateBuildFile creates for a missing history, starts an empty history.
         /// </summary>
         private void OpenFile()
         {
             using (StreamReader tr = new StreamReader(filePath))
             {
-                builds = (Builds)serializer.Deserialize(XmlReader.Create(tr));
+                builds = tr.Peek() < 0 ? new Builds() : (Builds)serializer.Deserialize(XmlReader.Create(tr));
                 // A file with no build records yields a null array, replaced here by an empty one
                 // so BuildsCount and UpdateFile can use Length and CopyTo.
                 if (builds.IndividualBuilds == null)

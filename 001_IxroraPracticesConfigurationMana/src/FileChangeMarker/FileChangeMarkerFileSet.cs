@@ -39,10 +39,10 @@ namespace Ixrora.Practices.ConfigurationManagement.Light.FileChangeMarker
 			bool isInMode = mode == FileChangeMarkerFileSetMode.All;
 			if (!isInMode)
 			{
-				// True when every flag of this set is also in mode. With flag values 1 and 2, a
-				// set holding 1 asked about 3 gives 1|3 = 3, which is true. Asked about 2, it
-				// gives 3, not 2, which is false. A set with no flags matches any query.
-				isInMode = ((this.Mode | mode) == mode);
+				// True when this set holds every flag of mode. With flag values 1 and 2, a set
+				// holding 3 asked about 1 or 2 gives true, and a set holding 1 asked about 2
+				// gives false. A set with no flags matches any query.
+				isInMode = (this.Mode == FileChangeMarkerFileSetMode.All || (this.Mode & mode) == mode);
 			}
 			return isInMode;
 		}

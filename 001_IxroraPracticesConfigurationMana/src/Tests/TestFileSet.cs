@@ -1,6 +1,7 @@
 /*
  * File set of test files that adds a language and a run count to each set, both read from XML
- * attributes. The run count the set reports is never below one.
+ * attributes, and copies them onto each file it finds. The run count the set reports is never
+ * below one.
  */
 using System.Xml.Serialization;
 
@@ -50,9 +51,14 @@ namespace Ixrora.Practices.ConfigurationManagement.Light.Tests
 
         }
 
+        /// <summary>
+        /// Sets the set's language and number of runs on each file
+        /// </summary>
         protected override void AddAditionalProperties(TestFile file)
         {
             base.AddAditionalProperties(file);
+            file.Language = this.Language;
+            file.NumberOfRuns = this.NumberOfRuns;
         }
 
     }

@@ -1,7 +1,8 @@
 /*
  * NAnt task projectFileParser that reads the XML project file named by the project attribute and
  * fails the build when that file does not exist. It scans the file with a forward-only XmlReader
- * and collects the Include attribute of Compile elements that directly follow an ItemType element.
+ * and collects the Include attribute of Compile elements that directly follow an ItemType element,
+ * then sets the property named by the property attribute to those names, separated by ';'.
  */
 using System.IO;
 using System.Text;
@@ -55,11 +56,16 @@ namespace Fenlalio.Practices.ConfigurationManagement.BuildTasks
 							// including whitespace, ends it.
 							while(reader.Read() && reader.NodeType == XmlNodeType.Element && reader.Name == "Compile")
 							{
+								if (filesList.Length > 0)
+									filesList.Append(';');
 								filesList.Append(reader.GetAttribute("Include"));
 							}
 						}
 					}
                 }
+
+                // The names, separated by ';', go to the property named by the property attribute.
+                this.Properties[this.FileListProperty] = filesList.ToString();
             }
             else
                 throw new BuildException(string.Format("The project \"{0}\" was not found!", this.ProjectFilePath));

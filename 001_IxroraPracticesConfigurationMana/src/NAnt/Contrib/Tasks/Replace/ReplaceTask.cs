@@ -39,13 +39,14 @@ namespace NAnt.Contrib.Tasks.Replace
             foreach (string filename in ReplaceFileSet.FileNames)
             {
                 StreamReader sr = new StreamReader(filename);
-                // Read before any data comes from the stream, so this is the reader's initial
-                // encoding rather than one found while reading.
-                Encoding encoding = sr.CurrentEncoding;
+                Encoding encoding;
                 string new_content;
                 try
                 {
                     new_content = sr.ReadToEnd();
+                    // Read after the content, so this is the encoding the reader found from the
+                    // file's byte order mark rather than its initial one.
+                    encoding = sr.CurrentEncoding;
                 }
                 finally
                 {
