@@ -1,0 +1,1 @@
+static class Util { public static string Greeting() { return "hello"; } }
