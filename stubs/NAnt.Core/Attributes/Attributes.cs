@@ -1,6 +1,6 @@
 /*
  * Stand-in for NAnt, which no registry serves: the attributes that mark task names, task
- * attributes and nested build elements. They only carry their values.
+ * attributes and nested build elements. They are plain markers; nothing here reads them.
  */
 namespace NAnt.Core.Attributes
 {
@@ -10,30 +10,21 @@ namespace NAnt.Core.Attributes
 	{
 		public TaskNameAttribute(string name)
 		{
-			Name = name;
 		}
-
-		public string Name { get; private set; }
 	}
 
 	public class ElementNameAttribute : Attribute
 	{
 		public ElementNameAttribute(string name)
 		{
-			Name = name;
 		}
-
-		public string Name { get; private set; }
 	}
 
 	public class TaskAttributeAttribute : Attribute
 	{
 		public TaskAttributeAttribute(string name)
 		{
-			Name = name;
 		}
-
-		public string Name { get; private set; }
 
 		public bool Required { get; set; }
 	}
@@ -42,10 +33,7 @@ namespace NAnt.Core.Attributes
 	{
 		public BuildElementAttribute(string name)
 		{
-			Name = name;
 		}
-
-		public string Name { get; private set; }
 
 		public bool Required { get; set; }
 	}
@@ -54,10 +42,7 @@ namespace NAnt.Core.Attributes
 	{
 		public BuildElementArrayAttribute(string name)
 		{
-			Name = name;
 		}
-
-		public string Name { get; private set; }
 	}
 
 	public class StringValidatorAttribute : Attribute

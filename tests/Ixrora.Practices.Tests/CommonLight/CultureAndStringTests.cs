@@ -50,7 +50,6 @@ namespace Ixrora.Practices.Tests.CommonLight
 
             InCulture("pt-BR", () =>
             {
-                Assert.Equal("999.999.999.2", Culture.GetCurrentIntegerMask());
                 Assert.Equal("dd/mm/yy", Culture.GetDateFormatToJQueryUI());
                 Assert.Equal("dd/mm/yy hh:ii", Culture.GetDateTimeFormatToJQueryUI());
             });

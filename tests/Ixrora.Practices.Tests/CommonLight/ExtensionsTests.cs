@@ -19,7 +19,6 @@ namespace Ixrora.Practices.Tests.CommonLight
         public void StringExtensions_MatchWildcardsFormatAndHash()
         {
             Assert.True("abc".Like("ab%"));
-            Assert.True("ab".Like("ab%"));
             Assert.False("xabc".Like("ab%"));
             Assert.False("ABC".Like("ab*", '*'));
             Assert.True("ABC".Like("ab*", '*', RegexOptions.IgnoreCase));

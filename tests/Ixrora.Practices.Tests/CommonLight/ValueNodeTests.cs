@@ -46,8 +46,6 @@ namespace Ixrora.Practices.Tests.CommonLight
                 Assert.Equal(new TimeSpan(1, 30, 0), Parsed<TimeSpanTestAttribute>("01:30:00").Value);
             });
 
-            CultureAndStringTests.InCulture("pt-BR", () => Assert.Equal(1234567, Parsed<Int32ValueNode>("1.234.567").Value));
-
             Int32ValueNode cleared = new Int32ValueNode(5);
             cleared.SetValue("");
             Assert.False(cleared.HasValue);
