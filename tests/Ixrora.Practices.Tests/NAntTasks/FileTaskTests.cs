@@ -93,7 +93,7 @@ namespace Ixrora.Practices.Tests.NAntTasks
         {
             using (Host host = new Host())
             {
-                string project = host.Write("app.proj", "<Project><ItemType><Compile Include=\"a.cs\" /><Compile Include=\"sub\\b.cs\" /></ItemType><Other /></Project>");
+                string project = host.Write("app.proj", "<Project>\n  <ItemType>\n    <Compile Include=\"a.cs\" />\n    <Compile Include=\"sub\\b.cs\" />\n  </ItemType>\n  <Other />\n</Project>");
 
                 host.Task(new ProjectFileParser { ProjectFilePath = project, FileListProperty = "files" }).Execute();
                 Assert.Equal("a.cs;sub\\b.cs", host.Project.Properties["files"]);

@@ -1,8 +1,8 @@
 /*
  * NAnt task projectFileParser that reads the XML project file named by the project attribute and
  * fails the build when that file does not exist. It scans the file with a forward-only XmlReader
- * and collects the Include attribute of Compile elements that directly follow an ItemType element,
- * then sets the property named by the property attribute to those names, separated by ';'.
+ * that skips whitespace, and collects the Include attribute of Compile elements that directly
+ * follow an ItemType element, then sets the property named by the property attribute to those names, separated by ';'.
  */
 using System.IO;
 using System.Text;
@@ -45,15 +45,15 @@ namespace Fenlalio.Practices.ConfigurationManagement.BuildTasks
             {
                 StringBuilder filesList = new StringBuilder();
 
-                using (XmlReader reader = XmlReader.Create(this.ProjectFilePath))
+                using (XmlReader reader = XmlReader.Create(this.ProjectFilePath, new XmlReaderSettings { IgnoreWhitespace = true }))
                 {
 					while(reader.Read())
 					{
 						if(reader.NodeType == XmlNodeType.Element && reader.Name == "ItemType")
 						{
-							// Each Read advances one node, so the loop continues only while the
-							// very next node is a Compile element; any other node in between,
-							// including whitespace, ends it.
+							// Each Read advances one node, and whitespace is skipped, so the loop
+							// continues while the next node is a Compile element; any other node
+							// ends it.
 							while(reader.Read() && reader.NodeType == XmlNodeType.Element && reader.Name == "Compile")
 							{
 								if (filesList.Length > 0)
