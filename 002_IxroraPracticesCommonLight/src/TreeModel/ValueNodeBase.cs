@@ -2,7 +2,7 @@
  * Wraps one typed value in a tree node and compares it with an original value to report changes.
  * Every write goes through SetAttributeValue, which stores the value and, when the value is itself
  * a node, detaches the old one and attaches the new one as a child. It then raises
- * TypedValueChanged. OnValidate adds a cached Error message when a required node has no value,
+ * TypedValueChanged and ValueChanged. OnValidate adds a cached Error message when a required node has no value,
  * which NodeBase.Validate turns into an invalid result. WriteValue renders the value as a request
  * parameter, either raw or as a quoted script string.
  */
@@ -409,6 +409,16 @@ namespace Ixrora.Practices.Common.Light.TreeModel
                         Attribute = this,
                         NewValue = (T)value,
                         OldValue = (T)oldValue
+                    });
+            }
+            if (ValueChanged != null)
+            {
+                // Handlers that hold the node as IValueNode get the same values as object.
+                ValueChanged(new ValueNodeValueChangedEventArguments
+                    {
+                        Attribute = this,
+                        NewValue = value,
+                        OldValue = oldValue
                     });
             }
         }

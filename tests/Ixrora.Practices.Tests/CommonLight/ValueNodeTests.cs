@@ -66,6 +66,8 @@ namespace Ixrora.Practices.Tests.CommonLight
             Int32ValueNode node = new Int32ValueNode(5);
             List<string> changes = new List<string>();
             node.TypedValueChanged += args => changes.Add(args.OldValue + ">" + args.NewValue);
+            List<string> untyped = new List<string>();
+            ((IValueNode)node).ValueChanged += args => untyped.Add(args.OldValue + ">" + args.NewValue);
             Assert.False(node.IsDirty);
 
             node.Value = 6;
@@ -76,6 +78,7 @@ namespace Ixrora.Practices.Tests.CommonLight
             node.ResetValue();
             Assert.True(node.IsDirty);
             Assert.Equal(new[] { "5>6", "6>5", "5>" }, changes);
+            Assert.Equal(changes, untyped);
 
             node.OriginalValue = null;
             Assert.False(node.IsDirty);
