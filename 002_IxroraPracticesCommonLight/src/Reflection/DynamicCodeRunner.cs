@@ -315,7 +315,7 @@ namespace Ixrora.Practices.Common.Light.Reflection
         /// <summary>
         /// Writes a type name in C# syntax. For example, List&lt;int&gt; has a FullName starting
         /// "System.Collections.Generic.List`1[["; it is cut at the backtick and joined with the
-        /// argument full names to give "System.Collections.Generic.List&lt;System.Int32&gt;".
+        /// arguments, each written the same way, to give "System.Collections.Generic.List&lt;System.Int32&gt;".
         /// </summary>
         private static string GetTypeFullName(Type type)
         {
@@ -333,7 +333,7 @@ namespace Ixrora.Practices.Common.Light.Reflection
                 for (int i = 0; i < typeArgs.Length; i++)
                 {
                     itemType = typeArgs[i];
-                    genericTypeArgsStr += (itemType.FullName + ",");
+                    genericTypeArgsStr += (GetTypeFullName(itemType) + ",");
                 }
 
                 // Drops the trailing comma left by the loop.

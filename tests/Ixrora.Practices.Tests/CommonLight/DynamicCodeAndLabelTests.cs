@@ -34,6 +34,9 @@ namespace Ixrora.Practices.Tests.CommonLight
             DynamicCodeRunnerArguments list = Snippet("a.Where(x => x > 1).ToList()", new List<int> { 1, 2, 3 });
             Assert.Equal(new[] { 2, 3 }, DynamicCodeRunner.ExecuteCode<List<int>>(list).ReturnValue);
 
+            DynamicCodeRunnerArguments nested = Snippet("a[\"x\"].Sum()", new Dictionary<string, List<int>> { { "x", new List<int> { 4, 5 } } });
+            Assert.Equal(9, DynamicCodeRunner.ExecuteCode<int>(nested).ReturnValue);
+
             DynamicCodeRunnerArguments typed = Snippet("a == null ? \"none\" : a");
             typed.Arguments.Add(new DynamicCodeArgument { Name = "a", ValueType = typeof(string) });
             Assert.Equal("none", DynamicCodeRunner.ExecuteCode<string>(typed).ReturnValue);
