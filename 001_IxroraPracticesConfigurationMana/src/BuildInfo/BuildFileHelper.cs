@@ -112,9 +112,8 @@ namespace Ixrora.Practices.ConfigurationManagement.Light.BuildInfo
             last.Number = NextBuildNumber;
             last.Date = date;
             last.SourceVersion = sourceVersion;
-			// AdditionalInfo must be set before calling; it is copied into an array on the new
-			// record.
-			last.AdditionalInfo = this.AdditionalInfo.ToArray();
+			// AdditionalInfo is optional; when set, it is copied into an array on the new record.
+			last.AdditionalInfo = this.AdditionalInfo == null ? null : this.AdditionalInfo.ToArray();
 			
 			if (!String.IsNullOrEmpty(TextLog))
             {

@@ -5,6 +5,7 @@
  * nullable DateTime, leaving null when the text is empty.
  */
 using System;
+using System.Globalization;
 
 using NAnt.Core;
 using NAnt.Core.Attributes;
@@ -146,11 +147,12 @@ namespace Ixrora.Practices.ConfigurationManagement.Light.BuildTasks
 		#region IFormatProvider Members
 
 		/// <summary>
-		/// Returns the same pattern string for whatever format type is requested.
+		/// Gives the invariant culture's date format, MM/dd/yyyy HH:mm:ss, so timestamps are read
+		/// month first whatever the machine's culture.
 		/// </summary>
 		public object GetFormat(Type formatType)
 		{
-			return "MM/dd/yyyy hh:mm:ss";
+			return formatType == typeof(DateTimeFormatInfo) ? CultureInfo.InvariantCulture.DateTimeFormat : null;
 		}
 
 		#endregion

@@ -203,9 +203,8 @@ namespace Ixrora.Practices.ConfigurationManagement.Light.FileChangeMarker
 
 			using (FileStream stream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read))
 			{
-				algorithm = HashAlgorithm.Create("SHA512");
-
-				hashValue = algorithm.ComputeHash(stream);
+				using (algorithm = HashAlgorithm.Create("SHA512"))
+					hashValue = algorithm.ComputeHash(stream);
 			}
 			StringBuilder builder = new StringBuilder();
 

@@ -52,7 +52,8 @@ namespace Ixrora.Practices.ConfigurationManagement.Light.Tests
 
 		public override int GetHashCode()
 		{
-			return (Path != null ? Path.GetHashCode() : 0) + Language.GetHashCode() + NumberOfRuns.GetHashCode();
+			// Hashes the path ignoring case, as Equals compares it.
+			return (Path != null ? StringComparer.CurrentCultureIgnoreCase.GetHashCode(Path) : 0) + Language.GetHashCode() + NumberOfRuns.GetHashCode();
 		}
 
 		public bool Equals(TestFile other)

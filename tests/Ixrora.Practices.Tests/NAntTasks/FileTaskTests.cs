@@ -50,6 +50,10 @@ namespace Ixrora.Practices.Tests.NAntTasks
                 Assert.Equal("42", first.Log.entries[0].Revision);
                 Assert.Null(history.GetBuildInfo(1).Log);
                 Assert.Throws<Exception>(() => history.GetBuildInfo(7));
+
+                // Additional info is optional.
+                new BuildFileHelper(file, "r43", "17/01/2024").UpdateFile();
+                Assert.Equal(3, new BuildFileHelper(file).BuildsCount);
             }
         }
 
@@ -118,6 +122,7 @@ namespace Ixrora.Practices.Tests.NAntTasks
                 task.Execute();
 
                 Assert.Equal("MyName and MyName, not name", File.ReadAllText(utf8));
+                Assert.Equal((byte)'M', File.ReadAllBytes(utf8)[0]);
                 Assert.Equal(new byte[] { 0xFF, 0xFE }, new[] { File.ReadAllBytes(utf16)[0], File.ReadAllBytes(utf16)[1] });
                 Assert.Equal("Hello MyName ção", File.ReadAllText(utf16));
                 Assert.Equal("Name", File.ReadAllText(other));

@@ -89,7 +89,8 @@ namespace Ixrora.Practices.Tests.NAntTasks
             {
                 string file = Path.Combine(host.Folder, "run.xml");
                 Record(file, "a.html", TestStateEnum.Executing, 1, "01/15/2024 10:00:00", null, "/out/first.xml");
-                Record(file, "a.html", TestStateEnum.Failed, 1, "01/15/2024 10:00:00", "01/15/2024 10:00:02", null);
+                // Timestamps are month first even where the culture puts the day first.
+                CommonLight.CultureAndStringTests.InCulture("pt-BR", () => Record(file, "a.html", TestStateEnum.Failed, 1, "01/15/2024 10:00:00", "01/15/2024 10:00:02", null));
                 Record(file, "a.html", TestStateEnum.Succeded, 2, null, null, "/out/second.xml");
 
                 TestResult[] results = TestResultCollection.Deserialize(file).ToArray();

@@ -38,7 +38,8 @@ namespace NAnt.Contrib.Tasks.Replace
         {
             foreach (string filename in ReplaceFileSet.FileNames)
             {
-                StreamReader sr = new StreamReader(filename);
+                // A file with no byte order mark is read, and written back, as UTF-8 without one.
+                StreamReader sr = new StreamReader(filename, new UTF8Encoding(false));
                 Encoding encoding;
                 string new_content;
                 try
