@@ -149,11 +149,12 @@ namespace Ixrora.Practices.Common.Light.Entities
         /// <param name="collection"></param>
         public void AddRange(IEnumerable<T> collection)
         {
+            int countBefore = this.Count;
             base.AddRange(collection);
-            // The added items are counted by enumerating the collection a second time, after they
-            // were added.
+            // The added items are counted by the growth of the list, so the collection is
+            // enumerated only once.
             if (TotalCount != null && collection != null)
-                TotalCount = TotalCount + collection.Count();
+                TotalCount = TotalCount + (this.Count - countBefore);
         }
 
         /// <summary>

@@ -51,18 +51,20 @@ namespace Ixrora.Practices.Common.Light.Helpers
                     // not checked again on later reads.
                     if (ConfigurationManager.AppSettings["AllowedLanguages"] != null)
                     { 
-                        _allowedLanguages = new PagedList<CultureInfo>();
+                        PagedList<CultureInfo> languages = new PagedList<CultureInfo>();
                         // Each comma-separated entry goes unchanged to the CultureInfo
                         // constructor, so "en-US,es-ES" yields two cultures in that order, and a
-                        // name the constructor does not recognise makes it throw.
+                        // name the constructor does not recognise makes it throw, leaving nothing
+                        // cached. The list is cached only once it is complete.
                         List<String> langs = ConfigurationManager.AppSettings["AllowedLanguages"].ToString().Split(",".ToCharArray()).ToList();
 
                         CultureInfo culture;
                         foreach (string item in langs) 
                         { 
                             culture = new CultureInfo(item);
-                            _allowedLanguages.Add(culture);
+                            languages.Add(culture);
                         }
+                        _allowedLanguages = languages;
                     }
                     else 
                     {
@@ -117,7 +119,9 @@ namespace Ixrora.Practices.Common.Light.Helpers
         {
             if (_allowedLanguages == null)
             {
-                _allowedLanguages = new PagedList<CultureInfo>();
+                // The list is cached only once it is complete, so a name the CultureInfo
+                // constructor rejects leaves nothing cached.
+                PagedList<CultureInfo> languages = new PagedList<CultureInfo>();
 
                 if (langs != null)
                 {
@@ -125,9 +129,10 @@ namespace Ixrora.Practices.Common.Light.Helpers
                     foreach (string item in langs)
                     {
                         culture = new CultureInfo(item);
-                        _allowedLanguages.Add(culture);
+                        languages.Add(culture);
                     }
                 }
+                _allowedLanguages = languages;
             }
         }
 

@@ -87,14 +87,23 @@ namespace Ixrora.Practices.Common.Light.Logging
 
 		public ThreadLogger(string filePath, FileMode fileMode, LogLevel level, LogFormat format) : this()
 		{
-			if (filePath == null)
+			try
 			{
-				throw new ArgumentNullException("filePath");
+				if (filePath == null)
+				{
+					throw new ArgumentNullException("filePath");
+				}
+
+				filePath = Path.GetFullPath(filePath);
+
+				OutputStream = new FileStream(filePath, fileMode);
 			}
-
-			filePath = Path.GetFullPath(filePath);
-
-			OutputStream = new FileStream(filePath, fileMode);
+			catch
+			{
+				// Frees the per-thread slot taken above, since no logger came of it.
+				Dispose();
+				throw;
+			}
 
 			if (format == LogFormat.Xml)
 			{
@@ -157,8 +166,10 @@ namespace Ixrora.Practices.Common.Light.Logging
 					OutputStream.Close();
 				}
 
-				// Frees the per-thread slot so that a new logger can be created on this thread.
-				_current = null;
+				// Frees the per-thread slot, when this logger holds it, so that a new logger can be
+				// created on this thread.
+				if (_current == this)
+					_current = null;
 			}
 		}
 		#endregion
@@ -309,15 +320,15 @@ namespace Ixrora.Practices.Common.Light.Logging
 				catch (Exception ex)
 				{
 					// A failure is reported to the console, naming the file when the output is a
-					// FileStream; the code then tries to close the writer and the stream before
-					// rethrowing.
+					// FileStream; the code then tries to close the writer, if there is one, and the
+					// stream before rethrowing.
 					Console.WriteLine("#### ERROR WHILE WRITING TO LOG{0}####", (OutputStream is FileStream) ? ((FileStream)OutputStream).Name : string.Empty);
 					Console.WriteLine(ex.GetAllMessagesAndStackTrace());
 
 					try
 					{
 						// try to close whatever
-						XmlWriter.Close();
+						XmlWriter?.Close();
 						OutputStream.Close();
 					}
 					catch (Exception ex2)

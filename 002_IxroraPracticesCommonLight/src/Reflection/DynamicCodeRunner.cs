@@ -8,6 +8,7 @@
  * errors, execution errors and the value.
  */
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Text;
 using System.CodeDom.Compiler;
@@ -161,9 +162,9 @@ namespace Ixrora.Practices.Common.Light.Reflection
 
         /// <summary>
         /// Shared by all callers for the life of the process. Entries are only ever added, and only
-        /// successful compilations are stored.
+        /// successful compilations are stored. It is safe to read while another thread adds.
         /// </summary>
-        private readonly static Dictionary<string, DynamicCodeRunnerCompilationResult> _cachedAssemblies = new Dictionary<string, DynamicCodeRunnerCompilationResult>();
+        private readonly static ConcurrentDictionary<string, DynamicCodeRunnerCompilationResult> _cachedAssemblies = new ConcurrentDictionary<string, DynamicCodeRunnerCompilationResult>();
 
         public static int CachedAssembliesCount
         {
@@ -200,10 +201,9 @@ namespace Ixrora.Practices.Common.Light.Reflection
                         // The library's own assembly is referenced so snippets can use its types.
                         p.ReferencedAssemblies.Add(typeof(DynamicCodeRunner).Assembly.Location);
 
-                        // This appends to the caller's list, so the same arguments object gains
-                        // one entry per compilation. References are not part of the cache key, so
-                        // identical source with different references reuses the first assembly.
-                        args.ReferencedAssemblies.Add(typeof(Enumerable).Assembly.Location);
+                        // References are not part of the cache key, so identical source with
+                        // different references reuses the first assembly.
+                        p.ReferencedAssemblies.Add(typeof(Enumerable).Assembly.Location);
 
                         if (args.ReferencedAssemblies != null && args.ReferencedAssemblies.Count > 0)
                         {
@@ -214,6 +214,7 @@ namespace Ixrora.Practices.Common.Light.Reflection
                         }
                         p.GenerateInMemory = true;
                         CompilerResults res = prov.CompileAssemblyFromSource(p, codeStr);
+                        prov.Dispose();
 
                         // A failed compilation is returned but not cached, so the same source is
                         // recompiled on every call. Only entries that are not warnings are
@@ -231,7 +232,7 @@ namespace Ixrora.Practices.Common.Light.Reflection
                         else if (!_cachedAssemblies.ContainsKey(key))
                         {
                             result.GeneratedAssembly = res.CompiledAssembly;
-                            _cachedAssemblies.Add(key, result);
+                            _cachedAssemblies.TryAdd(key, result);
                         }
                     }
                 }

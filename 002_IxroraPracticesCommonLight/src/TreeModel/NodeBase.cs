@@ -135,17 +135,19 @@ namespace Ixrora.Practices.Common.Light.TreeModel
 
         public virtual void OrderChildNodesBy<TKey>(Func<T, TKey> keySelector)
         {
-            // Expects the child list to exist. OrderBy is stable, so children with equal keys keep
-            // their relative order. The field is replaced by a new list, so an enumerable taken
-            // earlier from ChildNodes keeps the old order.
-            this._childNodes = new CustomList<T>(this._childNodes.OrderBy(keySelector));
+            // Does nothing while there is no child list. OrderBy is stable, so children with equal
+            // keys keep their relative order. The field is replaced by a new list, so an enumerable
+            // taken earlier from ChildNodes keeps the old order.
+            if (this._childNodes != null)
+                this._childNodes = new CustomList<T>(this._childNodes.OrderBy(keySelector));
         }
 
         public virtual void OrderChildNodesByDescending<TKey>(Func<T, TKey> keySelector)
         {
             // Same as OrderChildNodesBy but descending; for example, keys 1, 3, 2 come out as 3,
             // 2, 1.
-            this._childNodes = new CustomList<T>(this._childNodes.OrderByDescending(keySelector));
+            if (this._childNodes != null)
+                this._childNodes = new CustomList<T>(this._childNodes.OrderByDescending(keySelector));
         }
 
         /// <summary>
@@ -598,13 +600,15 @@ namespace Ixrora.Practices.Common.Light.TreeModel
         {
             if (HasChildNodes)
             {
-                // Each child is announced as removed before the list is emptied; the children's
-                // ParentNode is left as it was.
-                foreach (T cNode in this._childNodes)
+                // As in RemoveChildNode, the children leave the list and lose their ParentNode
+                // before each is announced as removed.
+                T[] removed = this._childNodes.ToArray();
+                this._childNodes.Clear();
+                foreach (T cNode in removed)
                 {
+                    cNode.ParentNode = null;
                     OnChildNodeRemoved(cNode);
                 }
-                this._childNodes.Clear();
                 // Nulling the list makes HasChildNodes false and lets the next add create a new
                 // list. Validation messages are cleared only in this branch, so a node without
                 // children keeps its messages.

@@ -110,7 +110,7 @@ namespace Ixrora.Practices.Common.Light.TreeModel
 				{
 					// The lookup happens only on first access; with null Ids the property returns
 					// null without searching.
-					_referencedTestNode = Root.GetChildNode(this);
+					_referencedTestNode = Root?.GetChildNode(this);
 
 					//if no referenced node found, then INodes have been added later to the tree!
 					if (_referencedTestNode == null)
@@ -142,10 +142,9 @@ namespace Ixrora.Practices.Common.Light.TreeModel
 
 			set
 			{
-				// Reads Owner, so Ids must be non-empty; a value equal to the owner's root is not
-				// stored, which leaves the fallback in charge.
-				if (value != Owner.Root)
-					_root = value;
+				// Reads Owner, so Ids must be non-empty; a value equal to the owner's root clears
+				// the explicit root, which leaves the fallback in charge.
+				_root = value != Owner.Root ? value : null;
 			}
 		}
 

@@ -78,6 +78,18 @@ namespace Ixrora.Practices.Tests.CommonLight
             {
                 Assert.Same(second, ThreadLogger.Current);
             }
+
+            // A file that cannot be opened leaves the slot free.
+            Assert.Throws<DirectoryNotFoundException>(() => new ThreadLogger(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "log.txt")));
+            Assert.False(ThreadLogger.HasLogger);
+
+            // A failed text write rethrows its own error and closes the stream.
+            MemoryStream readOnly = new MemoryStream(new byte[0], false);
+            using (ThreadLogger failing = new ThreadLogger(readOnly))
+            {
+                Assert.Throws<NotSupportedException>(() => failing.WriteError("lost"));
+                Assert.False(readOnly.CanRead);
+            }
         }
     }
 }

@@ -62,6 +62,7 @@ namespace Ixrora.Practices.Tests.CommonLight
             List<string> events = new List<string>();
             root.AddedChildNode += n => events.Add("+" + n.NodeId?.Name);
             root.RemovedChildNode += n => events.Add("-" + n.NodeId.Name);
+            root.RemovedChildNode += n => Assert.False(root.HasChildNode(n));
 
             NodeBase b = Named(new NodeBase(), "b", root);
             NodeBase a = Named(new NodeBase(), "a");
@@ -89,6 +90,8 @@ namespace Ixrora.Practices.Tests.CommonLight
 
             root.ClearChildNodes();
             Assert.False(root.HasChildNodes);
+            Assert.Null(b.ParentNode);
+            root.OrderChildNodesBy(n => n.NodeId.Name);
             Assert.Equal(0, root.ChildNodesCount);
             Assert.Null(root.GetChildNodeAt(0));
             Assert.Equal("+b +a +d +c -b -a +a +b -a -d -c -b", string.Join(" ", events));
@@ -172,6 +175,10 @@ namespace Ixrora.Practices.Tests.CommonLight
             NodeQualifiedIdentifier fullName = inner.GetFullName();
             Assert.Equal("Root(main).group.Field", fullName.ToString());
             Assert.Equal("root.group.field.field", fullName.ToSerializationString());
+            Assert.Same(root, fullName.Root);
+            fullName.Root = group;
+            Assert.Same(group, fullName.Root);
+            fullName.Root = root;
             Assert.Same(root, fullName.Root);
             Assert.Same(inner, fullName.Owner);
             Assert.Same(inner, fullName.ReferencedTestNode);

@@ -126,6 +126,9 @@ namespace Ixrora.Practices.Tests.CommonLight
 
             numbers.SetValueFromSelectionList(new[] { "true|5", "false|7", "true|6", "maybe|8" });
             Assert.Equal(new[] { 6, 5 }, numbers.ToNonNullableValueList());
+            numbers.AddChildValueNode(new[] { "8" });
+            numbers.RemoveChildValueNode(new[] { "5", "9" });
+            Assert.Equal(new[] { 6, 8 }, numbers.ToNonNullableValueList());
 
             Int64ValueNodeCollection fresh = new Int64ValueNodeCollection();
             fresh.SetValueFromSelectionList(new[] { "true|9" });

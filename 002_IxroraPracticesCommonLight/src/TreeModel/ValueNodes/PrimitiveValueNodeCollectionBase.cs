@@ -149,7 +149,8 @@ namespace Ixrora.Practices.Common.Light.TreeModel.ValueNodes
         {
             if (strValueList != null && strValueList.Length > 0)
             {
-                if (Value == null) Value = new NodeBase<T>(); else Value.ClearChildNodes();
+                // The values are appended after the existing children.
+                if (Value == null) Value = new NodeBase<T>();
                 foreach (string strValue in strValueList)
                 {
                     T valueNode = new T();
@@ -166,12 +167,13 @@ namespace Ixrora.Practices.Common.Light.TreeModel.ValueNodes
         {
             if (strValueList != null && strValueList.Length > 0)
             {
-                if (Value == null) Value = new NodeBase<T>(); else Value.ClearChildNodes();
+                if (Value == null) Value = new NodeBase<T>();
                 foreach (string strValue in strValueList)
                 {
                     T valueNode = new T();
                     valueNode.SetValue(strValue);
-                    Value.AddChildNode(valueNode);
+                    // Removes the child holding an equal value, if there is one.
+                    Value.RemoveChildNode(Value.FirstOrDefault(obj => obj.Value.Equals(valueNode.Value)));
                 }
             }
             else
