@@ -135,13 +135,13 @@ namespace Ixrora.Practices.ConfigurationManagement.Light.BuildTasks
 
 		private void PrintReturnValues()
 		{
-			Log(Level.Verbose, string.Format("Return Values:"));			
+			Log(Level.Verbose, "Return Values:");			
 			Log(Level.Verbose, string.Format("<-NextBuild:{0}.", nextBuildNumber));
 		}
 
 		protected void PrintParameters()
 		{
-			Log(Level.Verbose, string.Format("Parameters:"));
+			Log(Level.Verbose, "Parameters:");
 			Log(Level.Verbose, string.Format("->FilePath:{0}.", FilePath));
 			Log(Level.Verbose, string.Format("->SourceVersion:{0}.", SourceVersion));
 			Log(Level.Verbose, string.Format("->Date:{0}.", DateString));

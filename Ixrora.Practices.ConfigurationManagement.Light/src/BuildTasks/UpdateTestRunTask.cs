@@ -60,28 +60,28 @@ namespace Ixrora.Practices.ConfigurationManagement.Light.BuildTasks
 
             // The key is path plus language plus run number, so the same test under a new run
             // number adds an entry. SingleOrDefault throws if two entries already match.
-            TestResult existingtTestResult = testResults.SingleOrDefault(inTestResult => inTestResult.TestFile.Path.Equals(testResult.Path) && inTestResult.TestFile.Language.Equals(testResult.Language) && inTestResult.TestRunNumber.Equals(testResult.TestRunNumber));
+            TestResult existingTestResult = testResults.SingleOrDefault(inTestResult => inTestResult.TestFile.Path.Equals(testResult.Path) && inTestResult.TestFile.Language.Equals(testResult.Language) && inTestResult.TestRunNumber.Equals(testResult.TestRunNumber));
 
-            if (existingtTestResult == null)
+            if (existingTestResult == null)
             {
-                existingtTestResult = new TestResult();
+                existingTestResult = new TestResult();
                 // A new TestFile is needed so the Language and Path assignments below have an
                 // object to set.
-                existingtTestResult.TestFile = new TestFile();
-                testResults.Add(existingtTestResult);
+                existingTestResult.TestFile = new TestFile();
+                testResults.Add(existingTestResult);
             }
 
-            existingtTestResult.State = testResult.Result;
-            existingtTestResult.LastRun = testResult.LastRun;
-            existingtTestResult.StartTime = testResult.StartTime;
-            existingtTestResult.EndTime = testResult.EndTime;
-            existingtTestResult.TestFile.Language = testResult.Language;
-            existingtTestResult.TestFile.Path = testResult.Path;
+            existingTestResult.State = testResult.Result;
+            existingTestResult.LastRun = testResult.LastRun;
+            existingTestResult.StartTime = testResult.StartTime;
+            existingTestResult.EndTime = testResult.EndTime;
+            existingTestResult.TestFile.Language = testResult.Language;
+            existingTestResult.TestFile.Path = testResult.Path;
             // Only the file name is kept, so C:\out\run1.xml is stored as run1.xml; an empty
             // ResultsFile leaves any earlier value in place.
             if(!string.IsNullOrEmpty(testResult.ResultsFile))
-                existingtTestResult.ResultsFile = string.Format("{0}", Path.GetFileName(testResult.ResultsFile));
-            existingtTestResult.TestRunNumber = testResult.TestRunNumber;
+                existingTestResult.ResultsFile = Path.GetFileName(testResult.ResultsFile);
+            existingTestResult.TestRunNumber = testResult.TestRunNumber;
             // Rewrites the entire file, including entries this call did not touch.
             testResults.Serialize(filePath);
         }

@@ -57,7 +57,7 @@ namespace Ixrora.Practices.ConfigurationManagement.Light.FileChangeMarker
 
 			FileChangeMarkerFileSetInfo info;
 			IList<FileChangeMarkerFile> files;
-			FileChangeMarkerFileInfo findex;
+			FileChangeMarkerFileInfo fileInfo;
 
 			foreach (FileChangeMarkerFileSet fs in this)
 			{
@@ -69,12 +69,12 @@ namespace Ixrora.Practices.ConfigurationManagement.Light.FileChangeMarker
 					info.Files = new FileChangeMarkerFileInfoCollection();
 					foreach (FileChangeMarkerFile file in files)
 					{
-						findex = new FileChangeMarkerFileInfo()
+						fileInfo = new FileChangeMarkerFileInfo()
 						{
 							FilePath = file.Path.ToLower(),
 							HashCode = this.GetFileHashCode(file.Path)
 						};
-						info.Files.Add(findex);
+						info.Files.Add(fileInfo);
 					}
 				}
 			}

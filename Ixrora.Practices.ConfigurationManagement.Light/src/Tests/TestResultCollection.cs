@@ -73,7 +73,7 @@ namespace Ixrora.Practices.ConfigurationManagement.Light.Tests
 					xw.WriteStartDocument();
 					// Written raw so the processing instruction lands before the root element that
 					// the serializer writes next.
-					xw.WriteRaw(String.Format("<?xml-stylesheet type='text/xsl' href='LastRunXmlToHtml.xslt'?>"));
+					xw.WriteRaw("<?xml-stylesheet type='text/xsl' href='LastRunXmlToHtml.xslt'?>");
 					TestResultCollection.XmlSerializer.Serialize(xw, this);
 				}
 			}
