@@ -57,7 +57,7 @@ namespace Ixrora.Practices.Common.Light.Entities
 
         public PagedList(List<T> source, int currentPage, int pageSize)
         {
-            this.TotalCount = source.Count();;
+            this.TotalCount = source.Count();
             this.PageSize = pageSize;
             this.CurrentPage = currentPage;
             base.AddRange(source.Skip(currentPage * pageSize).Take(pageSize));

@@ -56,13 +56,11 @@ namespace Ixrora.Practices.Common.Light.Helpers
                         // constructor, so "en-US,es-ES" yields two cultures in that order, and a
                         // name the constructor does not recognise makes it throw, leaving nothing
                         // cached. The list is cached only once it is complete.
-                        List<String> langs = ConfigurationManager.AppSettings["AllowedLanguages"].ToString().Split(",".ToCharArray()).ToList();
+                        List<String> langs = ConfigurationManager.AppSettings["AllowedLanguages"].Split(",".ToCharArray()).ToList();
 
-                        CultureInfo culture;
                         foreach (string item in langs) 
                         { 
-                            culture = new CultureInfo(item);
-                            languages.Add(culture);
+                            languages.Add(new CultureInfo(item));
                         }
                         _allowedLanguages = languages;
                     }
@@ -125,11 +123,9 @@ namespace Ixrora.Practices.Common.Light.Helpers
 
                 if (langs != null)
                 {
-                    CultureInfo culture;
                     foreach (string item in langs)
                     {
-                        culture = new CultureInfo(item);
-                        languages.Add(culture);
+                        languages.Add(new CultureInfo(item));
                     }
                 }
                 _allowedLanguages = languages;
@@ -241,10 +237,10 @@ namespace Ixrora.Practices.Common.Light.Helpers
         {
             String integerCharacter = "999";
             
-            Char decimalDigitSeparator = '9';
+            Char decimalDigitCharacter = '9';
             // A count of 0 gives an empty string, and a negative count makes the String
             // constructor throw ArgumentOutOfRangeException.
-            String decimalDigitString = new String(decimalDigitSeparator, decimalDigits ?? FLOAT_DEFAULT_DECIMAL_DIGITS);
+            String decimalDigitString = new String(decimalDigitCharacter, decimalDigits ?? FLOAT_DEFAULT_DECIMAL_DIGITS);
             
             // The pieces run fractional digits first, then the decimal separator, then the integer
             // groups, so en-US with the default of 2 gives "99.999,9".
@@ -260,8 +256,8 @@ namespace Ixrora.Practices.Common.Light.Helpers
         { 
 			String integerCharacter = "999";
             
-            Char decimalDigitSeparator = '9';
-            String decimalDigitString = new String(decimalDigitSeparator, decimalDigits ?? DOUBLE_DEFAULT_DECIMAL_DIGITS);
+            Char decimalDigitCharacter = '9';
+            String decimalDigitString = new String(decimalDigitCharacter, decimalDigits ?? DOUBLE_DEFAULT_DECIMAL_DIGITS);
             
             // Same layout as the float mask with three integer groups; en-US with the default of 4
             // gives "9999.999,999,999".
@@ -277,10 +273,10 @@ namespace Ixrora.Practices.Common.Light.Helpers
         {
             String integerCharacter = "999";
 
-            Char decimalDigitSeparator = '9';
+            Char decimalDigitCharacter = '9';
             // The default digit count comes from the culture (2 for en-US), giving
             // "99.999,999,99".
-            String decimalDigitString = new String(decimalDigitSeparator, decimalDigits ?? Culture.Current.NumberFormat.NumberDecimalDigits);
+            String decimalDigitString = new String(decimalDigitCharacter, decimalDigits ?? Culture.Current.NumberFormat.NumberDecimalDigits);
 
             return String.Format("{3}{1}{2}{0}{2}{0}99", Current.NumberFormat.NumberGroupSeparator, Current.NumberFormat.NumberDecimalSeparator, integerCharacter, decimalDigitString);
         }
@@ -294,10 +290,10 @@ namespace Ixrora.Practices.Common.Light.Helpers
         { 
 			String integerCharacter = "999";
                      
-            Char decimalDigitSeparator = '9';
+            Char decimalDigitCharacter = '9';
             // Uses the culture's currency separators and currency digit count instead of the
             // number ones; for en-US the result matches the decimal mask.
-            String decimalDigitString = new String(decimalDigitSeparator, decimalDigits ?? Culture.Current.NumberFormat.CurrencyDecimalDigits);
+            String decimalDigitString = new String(decimalDigitCharacter, decimalDigits ?? Culture.Current.NumberFormat.CurrencyDecimalDigits);
             
             return String.Format("{3}{1}{2}{0}{2}{0}99", Current.NumberFormat.CurrencyGroupSeparator, Current.NumberFormat.CurrencyDecimalSeparator, integerCharacter, decimalDigitString);
         }

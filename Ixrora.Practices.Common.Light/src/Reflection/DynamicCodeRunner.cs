@@ -324,23 +324,19 @@ namespace Ixrora.Practices.Common.Light.Reflection
                 return type.FullName;
             else
             {
-                string typeName = string.Empty;
                 int idxSplit = type.FullName.IndexOf('`');
                 string genericName = type.FullName.Substring(0, idxSplit);
                 string genericTypeArgsStr = string.Empty;
 
-                Type itemType;
                 Type[] typeArgs = type.GetGenericArguments();
                 for (int i = 0; i < typeArgs.Length; i++)
                 {
-                    itemType = typeArgs[i];
-                    genericTypeArgsStr += (GetTypeFullName(itemType) + ",");
+                    genericTypeArgsStr += GetTypeFullName(typeArgs[i]) + ",";
                 }
 
                 // Drops the trailing comma left by the loop.
                 genericTypeArgsStr = genericTypeArgsStr.Substring(0, genericTypeArgsStr.LastIndexOf(","));
-                typeName = string.Format("{0}<{1}>", genericName, genericTypeArgsStr);
-                return typeName;
+                return string.Format("{0}<{1}>", genericName, genericTypeArgsStr);
             }
         }
 

@@ -39,7 +39,6 @@ namespace Ixrora.Practices.Common.Light.Reflection
 
         public static Enum GetValue(Type enumType, string label)
         {
-            Enum value = null;
             Array vals = Enum.GetValues(enumType);
             Dictionary<string, Enum> dic = new Dictionary<string, Enum>();
             string enumLbl;
@@ -56,9 +55,7 @@ namespace Ixrora.Practices.Common.Light.Reflection
             }
             // A label that matches no member throws KeyNotFoundException from the dictionary
             // indexer.
-            value = dic[label];
-
-            return value;
+            return dic[label];
         }
     }
 }

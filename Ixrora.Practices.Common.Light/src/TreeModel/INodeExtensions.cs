@@ -83,9 +83,9 @@ namespace Ixrora.Practices.Common.Light.TreeModel
                     string currentName = name.Split('.').First();
                     // Drops the first segment and its dot, so "a.b.c" continues as "b.c".
                     name = name.Substring(currentName.Length + 1);
-                    var zw = GetChildNode(node, currentName);
-                    if (zw != null)
-                        childNode = GetChildNode(zw, name);
+                    var containerNode = GetChildNode(node, currentName);
+                    if (containerNode != null)
+                        childNode = GetChildNode(containerNode, name);
                 }
                 else
                 {
@@ -124,7 +124,6 @@ namespace Ixrora.Practices.Common.Light.TreeModel
         /// <returns></returns>
         public static INode GetChildNode(this INode currentNode, NodeQualifiedIdentifier id)
         {
-            INodeIdentifier tempId = null;
             int idIndex = 0;
 
             // A chain that GetFullName built from this node starts with the node's own id, which
@@ -137,8 +136,7 @@ namespace Ixrora.Practices.Common.Light.TreeModel
             // returned.
             while (idIndex < id.Ids.Count && currentNode != null && currentNode.HasChildNodes)
             {
-                tempId = id.Ids[idIndex];
-                currentNode = currentNode.GetChildNode(tempId);
+                currentNode = currentNode.GetChildNode(id.Ids[idIndex]);
 
                 idIndex++;
             }

@@ -181,8 +181,7 @@ namespace Ixrora.Practices.Common.Light.TreeModel
             {
                 foreach (var childNode in ChildNodes)
                 {
-                    var cNode = (INode)childNode;
-                    if (cNode.IsDirty)
+                    if (childNode.IsDirty)
                         return true;
                 }
                 return false;
@@ -217,8 +216,7 @@ namespace Ixrora.Practices.Common.Light.TreeModel
                 {
                     foreach (var childNode in ChildNodes)
                     {
-                        var cNode = (INode)childNode;
-                        cNode.IsEnabled = value;
+                        childNode.IsEnabled = value;
                     }
                 }
             }
@@ -249,8 +247,7 @@ namespace Ixrora.Practices.Common.Light.TreeModel
                 {
                     foreach (var childNode in ChildNodes)
                     {
-                        var cNode = (INode)childNode;
-                        cNode.IsVisible = value;
+                        childNode.IsVisible = value;
                     }
                 }
             }
@@ -372,8 +369,7 @@ namespace Ixrora.Practices.Common.Light.TreeModel
                     // its HasValidationErrors.
                     foreach (var childNode in ChildNodes)
                     {
-                        var cNode = (INode)childNode;
-                        if (!cNode.Validate())
+                        if (!childNode.Validate())
                             this._isValid = false;
                     }
                 }
