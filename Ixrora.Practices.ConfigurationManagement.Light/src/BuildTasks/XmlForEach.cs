@@ -24,22 +24,22 @@ namespace Ixrora.Practices.ConfigurationManagement.Light.BuildTasks
 			xdoc.Load(_xmlFile);
 			XmlNodeList nodes = xdoc.SelectNodes(_xPath);
 
-			string failMessage;
+			string failOnEmpty;
 
 			foreach (XmlNode node in nodes)
 			{
 				foreach (XmlNode boundProperty in this.XmlNode.SelectNodes("xmlpropertybinding/get"))
 				{
-					failMessage = "";
+					failOnEmpty = "";
 					if (boundProperty.Attributes["failonempty"] != null)
 					{
-						failMessage = boundProperty.Attributes["failonempty"].Value;
+						failOnEmpty = boundProperty.Attributes["failonempty"].Value;
 					}
 
 					// Only the exact text true turns the check on. Without it, a binding with no
 					// match leaves the property holding its earlier value, possibly one set for
 					// the previous node.
-					if (failMessage == "true" && node.SelectSingleNode(boundProperty.Attributes["xpath"].Value) == null)
+					if (failOnEmpty == "true" && node.SelectSingleNode(boundProperty.Attributes["xpath"].Value) == null)
 					{
 						throw new BuildException("XPath " + boundProperty.Attributes["xpath"].Value + " returned no results");
 					}
